@@ -119,9 +119,13 @@ namespace Spine
 				TrackEntry entry = tracks[i];
 				float last = entry.Time, now = entry.Time += delta, length = entry.Animation.Duration;
 				bool laps = entry.Loop && length > 0;
-				for (float lap = laps ? (float)Math.Floor(last / length) * length : 0; lap <= now; lap += laps ? length : float.PositiveInfinity)
+				float lap = laps ? (float)Math.Floor(last / length) * length : 0;
+				do
+				{
 					foreach (Spine.Event e in entry.Animation.Events)
 						if (last < lap + e.Time && lap + e.Time <= now && tracks[i] == entry && Event != null) Event(this, i, e);
+					lap += length;
+				} while (laps && lap <= now);
 				if (tracks[i] != entry || now < length) continue;
 				if (entry.Next != null) tracks[i] = entry.Next;
 				else if (!entry.Loop) tracks.Remove(i);
