@@ -12,26 +12,26 @@ public class Ads : Singletone<Ads>
 		DontDestroyOnLoad (gameObject);
 
 		//https://www.google.com/admob/
-		Singletone<AndroidAdMobController>.instance.Init("YOUR_ADMOB_BANNER_UNIT_ID", "YOUR_ADMOB_INTERSTITIAL_UNIT_ID");
-        banner = Singletone<AndroidAdMobController>.instance.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER);
+		AndroidAdMobController.instance.Init("YOUR_ADMOB_BANNER_UNIT_ID", "YOUR_ADMOB_INTERSTITIAL_UNIT_ID");
+        banner = AndroidAdMobController.instance.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER);
 
-		Singletone<AndroidAdMobController>.instance.LoadInterstitialAd();
+		AndroidAdMobController.instance.LoadInterstitialAd();
 		interstitialCount = 1;
     }
 
 	public void StartInterstitial()
 	{
-		Singletone<AndroidAdMobController>.instance.StartInterstitialAd();
+		AndroidAdMobController.instance.StartInterstitialAd();
 	}
 
 	public void LoadInterstitial()
 	{
-		Singletone<AndroidAdMobController>.instance.LoadInterstitialAd();
+		AndroidAdMobController.instance.LoadInterstitialAd();
 	}
 
 	public void ShowInterstitial()
 	{
-		Singletone<AndroidAdMobController>.instance.ShowInterstitialAd();
+		AndroidAdMobController.instance.ShowInterstitialAd();
 	}
 
 	public bool ShowInterstitialEveryXTimes(int times)

@@ -17,7 +17,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager> {
     public void Awake () {
         // A second instance removes only this component; its GameObject and the first instance
         // stay.
-        if (this != SingletonMonoBehaviour<AudioManager>.Instance) {
+        if (this != Instance) {
             Destroy(this);
             return;
         }

@@ -40,8 +40,8 @@ public class GameLogic : MonoBehaviour {
 		leaderboard.submitHighScore(Leaderboard.LeaderboardName.Score, saveData.bestScore);
 		leaderboard.submitHighScore(Leaderboard.LeaderboardName.TotalPeed, saveData.totalPeed);
 		// A shown interstitial is used up, so the next one is loaded.
-		if (Singletone<Ads>.instance.ShowInterstitialEveryXTimes(3)){
-			Singletone<Ads>.instance.LoadInterstitial();
+		if (Ads.instance.ShowInterstitialEveryXTimes(3)){
+			Ads.instance.LoadInterstitial();
 		}
 		// The level loads again: a new boy walks in and the score starts from 0.
 		Application.LoadLevel(Application.loadedLevel);

@@ -41,16 +41,16 @@ public class PeeDrop : MonoBehaviour
 		{
 			// The pee sound plays only while the object named "boy" is peeing; that object must
 			// exist.
-			if( !SingletonMonoBehaviour<AudioManager>.Instance.IsPlayingSE("pee") &&
+			if( !AudioManager.Instance.IsPlayingSE("pee") &&
 				GameObject.Find("boy").GetComponent<Boy>().State == Boy.BoyState.Peeing )
 			{
-				SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("pee");
+				AudioManager.Instance.PlaySE("pee");
 			}
 		}else
 		{
-			if( !SingletonMonoBehaviour<AudioManager>.Instance.IsPlayingSE("missedPee") )
+			if( !AudioManager.Instance.IsPlayingSE("missedPee") )
 			{
-				SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("missedPee");
+				AudioManager.Instance.PlaySE("missedPee");
 			}
 		}
 	}

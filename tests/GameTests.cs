@@ -208,7 +208,7 @@ public class GameTests
 		Assert.Contains("banner shown", log);
 		Assert.Contains("banner hidden", log);
 		Assert.Equal(3, Count(log, "interstitial shown"));
-		var ads = Singletone<Ads>.instance;
+		var ads = Ads.instance;
 		Assert.Equal(new[] { false, false, true, false, false, true }, Enumerable.Range(0, 6).Select(i => ads.ShowInterstitialEveryXTimes(3)));
 	}
 
