@@ -55,7 +55,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager> {
     public void LoadPref() {
         // Missing keys mean full volume and sound on; "au_on" 1 means unpaused.
         volume = PlayerPrefs.GetFloat("au_vol", 1f);
-        AudioListener.pause = PlayerPrefs.GetInt("au_on", 1) == 1 ? false : true;
+        AudioListener.pause = PlayerPrefs.GetInt("au_on", 1) != 1;
     }
 
     public void SavePref() {

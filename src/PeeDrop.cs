@@ -91,7 +91,7 @@ public class PeeDrop : MonoBehaviour
 		// Bounce: horizontal speed flips and grows by half; vertical becomes between zero and its
 		// current size, upward.
 		velocity.x = -velocity.x*1.5f;
-		velocity.y = Mathf.Abs(velocity.y) + -Mathf.Abs(velocity.y)*Random.Range(0f,1f);
+		velocity.y = Mathf.Abs(velocity.y) - Mathf.Abs(velocity.y)*Random.Range(0f,1f);
 	}
 	
 	IEnumerator stepPissed2()
